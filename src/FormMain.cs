@@ -38,7 +38,7 @@ namespace networkMonitor
 		public static bool bReflections = false;
 		public static bool bAutoSpeed = true;
 
-		public static string imgPath = Application.StartupPath + "\\ui\\default\\";
+		public static string imgPath = System.IO.Path.Combine(Application.StartupPath, System.IO.Path.Combine("ui", "default")) + System.IO.Path.DirectorySeparatorChar;
 
 		/// <summary>
 		/// Full-scale speed in Kbps, used when bAutoSpeed is off.
@@ -289,7 +289,9 @@ namespace networkMonitor
 
 		public void getRegestry()
 		{
-			FormMain.rgTsfs = Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("io").OpenSubKey("nm05b", true);
+			FormMain.rgTsfs = Registry.CurrentUser.CreateSubKey("Software\\io\\nm05b");
+			if(FormMain.rgTsfs.GetValue("sn") == null)
+				FormMain.rgTsfs.SetValue("sn", "");
 
             seri = new serial();
 
@@ -483,13 +485,11 @@ namespace networkMonitor
             // 
             this.miTitleBars.Index = 0;
             this.miTitleBars.Text = "20bars";
-            this.miTitleBars.Click += new System.EventHandler(this.miTitleBars_Click);
             // 
             // miTitleArea
             // 
             this.miTitleArea.Index = 1;
             this.miTitleArea.Text = "21area";
-            this.miTitleArea.Click += new System.EventHandler(this.miTitleArea_Click);
             // 
             // menuItem7
             // 
@@ -500,13 +500,11 @@ namespace networkMonitor
             // 
             this.miOptions.Index = 2;
             this.miOptions.Text = "01options";
-            this.miOptions.Click += new System.EventHandler(this.miOptions_Click);
             // 
             // miStatistic
             // 
             this.miStatistic.Index = 3;
             this.miStatistic.Text = "08statistic";
-            this.miStatistic.Click += new System.EventHandler(this.miStatistic_Click);
             // 
             // menuItem5
             // 
@@ -517,13 +515,11 @@ namespace networkMonitor
             // 
             this.menuItem3.Index = 5;
             this.menuItem3.Text = "13more";
-            this.menuItem3.Click += new System.EventHandler(this.menuItem3_Click);
             // 
             // menuItem2
             // 
             this.menuItem2.Index = 6;
             this.menuItem2.Text = "11minimize";
-            this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
             // 
             // menuItem6
             // 
@@ -569,7 +565,6 @@ namespace networkMonitor
             // 
             this.menuItem1.Index = 14;
             this.menuItem1.Text = "02close";
-            this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
             // 
             // notifyIcon1
             // 
@@ -985,6 +980,11 @@ namespace networkMonitor
 		}
 
 		Point mouse_offset;
+
+		private void FormMain_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			mouse_offset = new Point(-e.X, -e.Y);
+		}
 		
 		private void FormMain_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
@@ -1069,6 +1069,7 @@ namespace networkMonitor
 					gPath.AddArc(-1,-1,26,26,-90F,-180F);
 					gPath.AddArc(190,-1,27,26,90F,-180F);
 				}
+				gPath.CloseFigure();
 				Region = new System.Drawing.Region(gPath);
 			}
 			catch
