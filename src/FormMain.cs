@@ -390,6 +390,8 @@ namespace networkMonitor
 			{
 				if (components != null) 
 				{
+					// a tray icon left visible keeps Mono from exiting (and Windows shows it until hovered)
+					notifyIcon1.Visible = false;
 					components.Dispose();
 				}
 			}
