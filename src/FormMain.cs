@@ -1071,6 +1071,7 @@ namespace networkMonitor
 					gPath.AddArc(-1,-1,26,26,-90F,-180F);
 					gPath.AddArc(190,-1,27,26,90F,-180F);
 				}
+				// libgdiplus leaves an open figure out of the region, and nothing would be painted
 				gPath.CloseFigure();
 				Region = new System.Drawing.Region(gPath);
 			}
