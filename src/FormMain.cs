@@ -368,6 +368,8 @@ namespace networkMonitor
 			    System.Net.HttpWebResponse httpResponse = (System.Net.HttpWebResponse) httpRequest.GetResponse ();
 			    System.IO.StreamReader reader = new System.IO.StreamReader(httpResponse.GetResponseStream (), System.Text.Encoding.ASCII);
 			    string strhtml = reader.ReadToEnd ().ToString(); 
+			    reader.Close();
+			    httpResponse.Close();
 
 			    Console.WriteLine("compare: " + Convert.ToInt32(strhtml) + " " + Convert.ToInt32(build));
 
@@ -795,14 +797,24 @@ namespace networkMonitor
 			try
 			{
 				bmp = new Bitmap(imgI);
-				ic = Icon.FromHandle(bmp.GetHicon());
+				IntPtr hIcon = bmp.GetHicon();
+				ic = Icon.FromHandle(hIcon);
+				Icon oldIcon = notifyIcon1.Icon;
 				notifyIcon1.Icon = new Icon(ic,16,16);
+				oldIcon.Dispose();
 				bmp.Dispose();
+				// the new icon holds its own copy of the handle; Mono has no user32, and the catch takes the call
+				DestroyIcon(hIcon);
 			}
 			catch{}
 			imgI.Dispose();
 			g1.Dispose();
+			brush1.Dispose();
+			brush2.Dispose();
 		}
+
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
 
 		private void FormMain_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
@@ -868,6 +880,8 @@ namespace networkMonitor
 			{
 				if(imgB != null && t==6)
 				{
+					if(img != null)
+						img.Dispose();
 					img = (System.Drawing.Image)imgB.Clone();
 					if(img != null)
 					{
@@ -914,6 +928,7 @@ namespace networkMonitor
 						
 
 						g.Flush();
+						g.Dispose();
 					}
 				}
 			}
@@ -966,6 +981,8 @@ namespace networkMonitor
 
 			e.DrawString(val, font, brush, point);
 			e.Flush();
+			bOuter.Dispose();
+			bOuter1.Dispose();
 		}
 		
 

@@ -30,8 +30,6 @@ namespace networkMonitor.Tests
 			server = Process.Start(new ProcessStartInfo("python3", "-u \"" + script + "\" 1234 0") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
 			string listening = server.StandardOutput.ReadLine();
 			new Thread(() => { string line; while ((line = server.StandardOutput.ReadLine()) != null) lock (serverLog) serverLog.WriteLine(line); }) { IsBackground = true }.Start();
-			// traceStartup leaves its response open, and every test starts the program anew
-			ServicePointManager.DefaultConnectionLimit = 1000;
 			WebRequest.DefaultWebProxy = new WebProxy("http://" + listening.Substring(listening.LastIndexOf(' ') + 1));
 
 			int passed = 0, failed = 0;
@@ -256,7 +254,9 @@ namespace networkMonitor.Tests
 			check(f.Text.StartsWith("d:") && f.Text.Contains(" | u:"), "title " + f.Text);
 			NotifyIcon tray = (NotifyIcon)get(f, "notifyIcon1");
 			check(tray.Text == f.Text, "tray tooltip " + tray.Text);
+			Icon shown = tray.Icon;
 			pump(400);
+			try { shown.ToBitmap(); throw new Exception("the replaced tray icon is released"); } catch (ObjectDisposedException) { }
 		}
 
 		static void test_totals_grow_with_traffic()
