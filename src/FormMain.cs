@@ -367,7 +367,7 @@ namespace networkMonitor
 			    System.Net.HttpWebRequest httpRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://www.welronex.example/nm05_startup.php?build=" + build + "&cpu=" + Environment.GetEnvironmentVariable("NUMBER_OF_PROCESSORS") + Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") + "&win=" + Environment.OSVersion);
 			    System.Net.HttpWebResponse httpResponse = (System.Net.HttpWebResponse) httpRequest.GetResponse ();
 			    System.IO.StreamReader reader = new System.IO.StreamReader(httpResponse.GetResponseStream (), System.Text.Encoding.ASCII);
-			    string strhtml = reader.ReadToEnd ().ToString(); 
+			    string strhtml = reader.ReadToEnd (); 
 			    reader.Close();
 			    httpResponse.Close();
 
@@ -714,13 +714,13 @@ namespace networkMonitor
 
 					// The factor 150 maps full line speed to 150 px of bar. For example, 500 of
 					// 1000 Kbps gives a bar 75 px wide.
-					valDn = Convert.ToInt32(((dnVal/Convert.ToDouble(autoLineSpeed))*100)*1.5);
-					valUp = Convert.ToInt32(((upVal/Convert.ToDouble(autoLineSpeed))*100)*1.5);
+					valDn = Convert.ToInt32(((dnVal/autoLineSpeed)*100)*1.5);
+					valUp = Convert.ToInt32(((upVal/autoLineSpeed)*100)*1.5);
 				}
 				else
 				{
-					valDn = Convert.ToInt32(((dnVal/Convert.ToDouble(lineSpeed))*100)*1.5);
-					valUp = Convert.ToInt32(((upVal/Convert.ToDouble(lineSpeed))*100)*1.5);
+					valDn = Convert.ToInt32(((dnVal/lineSpeed)*100)*1.5);
+					valUp = Convert.ToInt32(((upVal/lineSpeed)*100)*1.5);
 				}
 
 				this.Refresh();
@@ -845,7 +845,7 @@ namespace networkMonitor
 
 			if(!activated)
 			{
-				drawTextOut(e.Graphics, expires.ToString(), font, brushR, new Point(175,56));
+				drawTextOut(e.Graphics, expires, font, brushR, new Point(175,56));
 			}
 
 			e.Graphics.Flush();
@@ -1148,9 +1148,8 @@ namespace networkMonitor
 		{
 			Utility.AdvMenu.AdvMenu ts = (Utility.AdvMenu.AdvMenu)obj;
 			Console.WriteLine(ts.Text);
-			string s = ts.Text;
 			// The cases match the menu texts without their two-digit prefixes.
-			switch(s)
+			switch(ts.Text)
 			{
 				case "close":
 					pbClose_Click(obj, e);
