@@ -100,8 +100,8 @@ namespace networkMonitor
         private System.Windows.Forms.Timer timer1;
 		private System.Timers.Timer timer2;
 
-		System.Collections.ArrayList ar = new System.Collections.ArrayList();
-		System.Collections.ArrayList ar1 = new System.Collections.ArrayList();
+		System.Collections.ArrayList samplesDn = new System.Collections.ArrayList();
+		System.Collections.ArrayList samplesUp = new System.Collections.ArrayList();
 		int t=0;
 
 		// brushes
@@ -311,23 +311,23 @@ namespace networkMonitor
 				return;
 			}
 
-			// err ends up false when the stamp is missing, fails to parse, or has a build prefix
+			// stampValid ends up false when the stamp is missing, fails to parse, or has a build prefix
 			// below 1000. In each case it is rewritten with the current time, which restarts the
 			// trial count.
-			bool err = true;
+			bool stampValid = true;
 			try
 			{			
-				string tmp2 = FormMain.rgTsfs.GetValue("nm_ts_fs").ToString();
-				if (Convert.ToInt16(tmp2.Substring(0,4)) < 1000)
-					err = false;
+				string stamp = FormMain.rgTsfs.GetValue("nm_ts_fs").ToString();
+				if (Convert.ToInt16(stamp.Substring(0,4)) < 1000)
+					stampValid = false;
 			}
 			catch
 			{
-				err = false;
+				stampValid = false;
 			}
 
 			
-			if(!err)
+			if(!stampValid)
 			{
 				FormMain.rgTsfs.SetValue("nm_ts_fs", build + ":" + Convert.ToString(System.DateTime.Now.Ticks));
 				Console.WriteLine("write: " + FormMain.rgTsfs.GetValue("nm_ts_fs"));
@@ -862,18 +862,18 @@ namespace networkMonitor
 			
 			if(t==4)
 			{
-				ar.Add(valDn);
+				samplesDn.Add(valDn);
 
 				// 67 samples at 2 px each span 134 px, which fits the 135 px wide graph image.
-				if(ar.Count>67)
-					ar.RemoveAt(0);
+				if(samplesDn.Count>67)
+					samplesDn.RemoveAt(0);
 			}
 			if(t==5)
 			{
-				ar1.Add(valUp);
+				samplesUp.Add(valUp);
 
-				if(ar1.Count>67)
-					ar1.RemoveAt(0);
+				if(samplesUp.Count>67)
+					samplesUp.RemoveAt(0);
 			}
 
 			if(bMore || !bTitleDspBars)
@@ -891,14 +891,14 @@ namespace networkMonitor
 						
 						Pen penU = new Pen(brushUp,2);
 						Pen penUa = new Pen(brushUp,1);
-						for(int i=0;i<ar.Count;i++)
+						for(int i=0;i<samplesDn.Count;i++)
 						{
 							try
 							{
 								// Bars grow upward from y=20 and take value/8 pixels. A full-scale
 								// value of 150 reaches y=20-18=2.
-								g.DrawLine(penU,i*2, 20, i*2, 20-Convert.ToInt32(ar[i])/8);
-								avg = avg + (20-Convert.ToInt32(ar[i])/8);
+								g.DrawLine(penU,i*2, 20, i*2, 20-Convert.ToInt32(samplesDn[i])/8);
+								avg = avg + (20-Convert.ToInt32(samplesDn[i])/8);
 								cnt++;
 							}
 							catch{}
@@ -909,12 +909,12 @@ namespace networkMonitor
 						
 						Pen penD = new Pen(brushDn,2);
 						Pen penDa = new Pen(brushDn,1);
-						for(int i=0;i<ar1.Count;i++)
+						for(int i=0;i<samplesUp.Count;i++)
 						{
 							try
 							{
-								g.DrawLine(penD,i*2, 20, i*2, 20-Convert.ToInt32(ar1[i])/8);
-								avg = avg + (20-Convert.ToInt32(ar1[i])/8);
+								g.DrawLine(penD,i*2, 20, i*2, 20-Convert.ToInt32(samplesUp[i])/8);
+								avg = avg + (20-Convert.ToInt32(samplesUp[i])/8);
 								cnt++;
 							}
 							catch{}

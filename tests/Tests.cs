@@ -275,8 +275,8 @@ namespace networkMonitor.Tests
 			call(f, "OnDoubleClick", EventArgs.Empty);
 			for (int i = 0; i < 450; i++)
 				f.Refresh();
-			check(((System.Collections.ArrayList)get(f, "ar")).Count == 67, "download samples");
-			check(((System.Collections.ArrayList)get(f, "ar1")).Count == 67, "upload samples");
+			check(((System.Collections.ArrayList)get(f, "samplesDn")).Count == 67, "download samples");
+			check(((System.Collections.ArrayList)get(f, "samplesUp")).Count == 67, "upload samples");
 			check(get(f, "img") != null, "graph drawn");
 		}
 
