@@ -108,8 +108,8 @@ namespace networkMonitor
 		// colors
 		SolidBrush brush = new SolidBrush(Color.FromArgb(200, 162, 255,   0));	// green
 		SolidBrush brush1 = new SolidBrush(Color.FromArgb(200, 248, 169,  50));	// red
-		SolidBrush brushUp = new SolidBrush(Color.FromArgb(130, 162, 255,   0));	// green
-		SolidBrush brushDn = new SolidBrush(Color.FromArgb(130, 253, 169,  50));	// red
+		SolidBrush brushDn = new SolidBrush(Color.FromArgb(130, 162, 255,   0));	// green
+		SolidBrush brushUp = new SolidBrush(Color.FromArgb(130, 253, 169,  50));	// red
 		SolidBrush brushR = new SolidBrush(Color.FromArgb(200, 255,  50,  50));	// red
 
 		// bitmaps as brush
@@ -889,42 +889,42 @@ namespace networkMonitor
 
 						int avg=0, cnt=0;
 						
-						Pen penU = new Pen(brushUp,2);
-						Pen penUa = new Pen(brushUp,1);
+						Pen penD = new Pen(brushDn,2);
+						Pen penDa = new Pen(brushDn,1);
 						for(int i=0;i<samplesDn.Count;i++)
 						{
 							try
 							{
 								// Bars grow upward from y=20 and take value/8 pixels. A full-scale
 								// value of 150 reaches y=20-18=2.
-								g.DrawLine(penU,i*2, 20, i*2, 20-Convert.ToInt32(samplesDn[i])/8);
+								g.DrawLine(penD,i*2, 20, i*2, 20-Convert.ToInt32(samplesDn[i])/8);
 								avg = avg + (20-Convert.ToInt32(samplesDn[i])/8);
 								cnt++;
 							}
 							catch{}
 						}
-						g.DrawLine(penUa, 0, avg/cnt, 135,avg/cnt);
+						g.DrawLine(penDa, 0, avg/cnt, 135,avg/cnt);
 
 						avg=0;cnt=0;
 						
-						Pen penD = new Pen(brushDn,2);
-						Pen penDa = new Pen(brushDn,1);
+						Pen penU = new Pen(brushUp,2);
+						Pen penUa = new Pen(brushUp,1);
 						for(int i=0;i<samplesUp.Count;i++)
 						{
 							try
 							{
-								g.DrawLine(penD,i*2, 20, i*2, 20-Convert.ToInt32(samplesUp[i])/8);
+								g.DrawLine(penU,i*2, 20, i*2, 20-Convert.ToInt32(samplesUp[i])/8);
 								avg = avg + (20-Convert.ToInt32(samplesUp[i])/8);
 								cnt++;
 							}
 							catch{}
 						}
-						g.DrawLine(penDa, 0, avg/cnt, 135,avg/cnt);
+						g.DrawLine(penUa, 0, avg/cnt, 135,avg/cnt);
 						
-						penU.Dispose();
-						penUa.Dispose();
 						penD.Dispose();
 						penDa.Dispose();
+						penU.Dispose();
+						penUa.Dispose();
 						
 
 						g.Flush();
